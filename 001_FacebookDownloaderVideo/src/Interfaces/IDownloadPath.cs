@@ -1,0 +1,7 @@
+namespace FacebookDownloaderVideo.Interfaces
+{
+    public interface IDownloadPath
+    {
+        string GetDownloadPath();
+    }
+}
