@@ -85,7 +85,8 @@ namespace FacebookDownloaderVideo.Services
             }
             catch
             {
-                connection?.Rollback();
+                // The using block has closed the connection, and closing it without Commit rolled the
+                // transaction back.
                 return false;
             }
         }
@@ -125,7 +126,8 @@ namespace FacebookDownloaderVideo.Services
             }
             catch
             {
-                connection?.Rollback();
+                // The using block has closed the connection, and closing it without Commit rolled the
+                // transaction back.
                 return false;
             }
         }
@@ -166,7 +168,8 @@ namespace FacebookDownloaderVideo.Services
             }
             catch
             {
-                connection?.Rollback();
+                // The using block has closed the connection, and closing it without Commit rolled the
+                // transaction back.
                 return false;
             }
         }

@@ -173,7 +173,7 @@ namespace FacebookDownloaderVideo.Services
             if (bytesReceivedPerSecond >= 1073741824.0)
             {
                 fileSize = Math.Round(bytesReceivedPerSecond / 1073741824.0, 2);
-                strSize = $"{fileSize} GB";
+                strSize = $"{fileSize} GB/s";
             }
             else if (bytesReceivedPerSecond >= 1048576.0)
             {
