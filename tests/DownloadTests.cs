@@ -79,7 +79,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DownloadAgainFetchesTheDetailsOfTheItemsLink()
+        public void DownloadAgainFetchesTheItemsLinkAndTheNewRecordKeepsIt()
         {
             Harness.Stored("missing.mp4", false);
             using var phone = new Session();
@@ -89,6 +89,9 @@ namespace Tests
             phone.Tap("ic_more", after: "missing.mp4");
             string popup = phone.Tap("Download again", then: "# VideoInfoPopup");
             Assert.Contains("Cat video", popup);
+            phone.Tap("sd", then: " 100%");
+            Assert.True(SpinWait.SpinUntil(() => DataService.GeneralSelect<Download>()?.SingleOrDefault()?.FileName != "missing.mp4", 10000));
+            Assert.Equal("https://www.facebook.com/x/videos/111", DataService.GeneralSelect<Download>().Single().FacebookUrl);
         }
 
         [Fact]

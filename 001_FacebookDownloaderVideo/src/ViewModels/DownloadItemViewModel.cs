@@ -123,7 +123,6 @@ namespace FacebookDownloaderVideo.ViewModels
             UrlPageViewModel ins = MainViewModel.GetInstance().UrlPageViewModel;
             ins.Url = Model.FacebookUrl;
             ins.DownloadVideoInfoCommand.Execute(null);
-            ins.Url = string.Empty;
         }
 
         private async void Share()
