@@ -90,7 +90,7 @@ namespace Tests
             string popup = phone.Tap("Download again", then: "# VideoInfoPopup");
             Assert.Contains("Cat video", popup);
             phone.Tap("sd", then: " 100%");
-            Assert.True(SpinWait.SpinUntil(() => DataService.GeneralSelect<Download>()?.SingleOrDefault()?.FileName != "missing.mp4", 10000));
+            Assert.True(SpinWait.SpinUntil(() => DataService.GeneralSelect<Download>()?.All(x => x.FileName != "missing.mp4") == true, 10000));
             Assert.Equal("https://www.facebook.com/x/videos/111", DataService.GeneralSelect<Download>().Single().FacebookUrl);
         }
 
