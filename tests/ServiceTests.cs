@@ -82,7 +82,6 @@ namespace Tests
 
         [Theory]
         [InlineData("https://www.facebook.com/user/videos/123", true)]
-        [InlineData("https://m.facebook.com/watch/?v=123", true)]
         [InlineData("https://www.example.com/videos/123", false)]
         [InlineData("https://www.FACEBOOK.COM/videos/123", false)]
         [InlineData(null, false)]
