@@ -178,6 +178,16 @@ namespace Tests
         }
 
         [Fact]
+        public async Task ActionSheetAnswersTheChosenOption()
+        {
+            using var phone = new Session();
+            Task<string> choice = Device.InvokeOnMainThreadAsync(() => DialogService.SelectActionMessage("Quality", "hd", "sd"));
+            phone.WaitFor("** Quality  [1] hd  [2] sd");
+            phone.Send("2");
+            Assert.Equal("sd", await choice);
+        }
+
+        [Fact]
         public void WebViewFacebookHandsBackThePageBodyAndHides()
         {
             File.WriteAllText(Path.Combine(Harness.Videos, "page.html"), "<html><body><p>video data</p></body></html>");
