@@ -82,10 +82,7 @@ namespace Tests
         public void DownloadAgainFetchesTheItemsLinkAndTheNewRecordKeepsIt()
         {
             Harness.Stored("missing.mp4", false);
-            using var phone = new Session();
-            phone.Tap("Downloads", then: "Allow access to Storage?");
-            phone.Send("Allow");
-            phone.WaitFor("missing.mp4");
+            using var phone = PhoneTests.OpenDownloads();
             phone.Tap("ic_more", after: "missing.mp4");
             string popup = phone.Tap("Download again", then: "# VideoInfoPopup");
             Assert.Contains("Cat video", popup);

@@ -201,7 +201,7 @@ namespace Tests
             Assert.False(web.IsVisible);
         }
 
-        private static Session OpenDownloads()
+        internal static Session OpenDownloads()
         {
             var phone = new Session();
             phone.Tap("Downloads", then: "Allow access to Storage?");
