@@ -50,7 +50,7 @@ namespace Tests
             output = phone.WaitFor("  hd\n  300000\n");
             Assert.Matches(@"\(progress\) \d+(\.\d)? KB / 293 KB \d+%", output);
 
-            Download first = DataService.GeneralSelect<Download>(x => x.Type == "hd").Single();
+            Download first = phone.Records(x => x.Type == "hd").Single();
             Assert.Equal(File.ReadAllBytes(Path.Combine(Harness.Videos, "111.hd.mp4")), File.ReadAllBytes(first.Path));
             Assert.Equal("https://www.facebook.com/someone/videos/111", first.FacebookUrl);
             string list = phone.WaitFor(first.FileName);
@@ -59,8 +59,8 @@ namespace Tests
             phone.Tap("Link");
             phone.Tap("Download (image", then: "# VideoInfoPopup");
             phone.Tap("hd", then: "/ 293 KB 100%");
-            Assert.True(SpinWait.SpinUntil(() => DataService.GeneralSelect<Download>(x => x.Type == "hd")?.All(x => x.FileName != first.FileName) == true, 10000));
-            Download second = DataService.GeneralSelect<Download>(x => x.Type == "hd").Single();
+            Assert.True(SpinWait.SpinUntil(() => phone.Records(x => x.Type == "hd")?.All(x => x.FileName != first.FileName) == true, 10000));
+            Download second = phone.Records(x => x.Type == "hd").Single();
             Assert.NotEqual(first.FileName, second.FileName);
             string screen = phone.WaitFor(second.FileName);
             Assert.DoesNotContain(first.FileName, screen.Substring(screen.LastIndexOf("======")));
@@ -75,7 +75,7 @@ namespace Tests
             phone.WaitFor(" KB / 2.9 MB ");
             phone.Send("cancel");
             Thread.Sleep(500);
-            Assert.Empty(DataService.GeneralSelect<Download>());
+            Assert.Empty(phone.Records());
         }
 
         [Fact]
@@ -87,8 +87,8 @@ namespace Tests
             string popup = phone.Tap("Download again", then: "# VideoInfoPopup");
             Assert.Contains("Cat video", popup);
             phone.Tap("sd", then: " 100%");
-            Assert.True(SpinWait.SpinUntil(() => DataService.GeneralSelect<Download>()?.All(x => x.FileName != "missing.mp4") == true, 10000));
-            Assert.Equal("https://www.facebook.com/x/videos/111", DataService.GeneralSelect<Download>().Single().FacebookUrl);
+            Assert.True(SpinWait.SpinUntil(() => phone.Records()?.All(x => x.FileName != "missing.mp4") == true, 10000));
+            Assert.Equal("https://www.facebook.com/x/videos/111", phone.Records().Single().FacebookUrl);
         }
 
         [Fact]

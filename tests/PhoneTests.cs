@@ -99,7 +99,7 @@ namespace Tests
             phone.WaitFor("holiday.mp4");
             Assert.False(File.Exists(download.Path));
             Assert.True(File.Exists(Path.Combine(Harness.Downloads, "holiday.mp4")));
-            Assert.Equal(Path.Combine(Harness.Downloads, "holiday.mp4"), DataService.GeneralSelect<Download>().Single().Path);
+            Assert.Equal(Path.Combine(Harness.Downloads, "holiday.mp4"), phone.Records().Single().Path);
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace Tests
             phone.Send("Yes");
             Assert.DoesNotContain("clip.mp4", phone.WaitFor("# Downloads\n------"));
             Assert.False(File.Exists(download.Path));
-            Assert.Empty(DataService.GeneralSelect<Download>());
+            Assert.Empty(phone.Records());
         }
 
         [Fact]

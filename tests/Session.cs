@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -11,6 +12,7 @@ using FacebookDownloaderVideo;
 using FacebookDownloaderVideo.Models;
 using FacebookDownloaderVideo.Services;
 using Plugin.Permissions;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -148,6 +150,15 @@ namespace Tests
             MatchCollection numbers = Regex.Matches(screen.Substring(0, at), @"\[(\d+)\]");
             Send(numbers[numbers.Count - 1].Groups[1].Value);
             return then == null ? null : WaitFor(then);
+        }
+
+        /// <summary>
+        /// The stored records, read on the phone's UI thread: DataService keeps one static connection,
+        /// so a read from another thread while the app writes can break either.
+        /// </summary>
+        public List<Download> Records(Func<Download, bool> condition = null)
+        {
+            return Device.InvokeOnMainThreadAsync(() => DataService.GeneralSelect(condition)).Result;
         }
 
         public void Dispose()
