@@ -48,10 +48,9 @@ namespace Tests
         {
             Harness.Stored("present.mp4", true);
             Harness.Stored("missing.mp4", false);
-            using var phone = new Session();
-            phone.Tap("Downloads", then: "Allow access to Storage?");
-            phone.Send("Allow");
-            string screen = phone.WaitFor("missing.mp4");
+            using var phone = OpenDownloads();
+            string screen = phone.Screen();
+            Assert.Contains("missing.mp4", screen);
             Assert.Contains("present.mp4", screen);
             Assert.Equal(1, screen.Split("File missing").Length - 1);
             Assert.True(screen.IndexOf("File missing") > screen.IndexOf("missing.mp4"));
