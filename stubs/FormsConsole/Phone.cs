@@ -83,6 +83,11 @@ namespace FormsConsole
             }) { IsBackground = true }.Start();
 
             app.SendStart();
+            // A selected tab appears at once, as on the phone.
+            if (app.MainPage is TabbedPage main)
+            {
+                main.CurrentPageChanged += (sender, e) => Show();
+            }
             while (Running)
             {
                 if (!commands.TryTake(out Action action))
@@ -176,20 +181,22 @@ namespace FormsConsole
         }
 
         /// <summary>
-        /// Sends Appearing and Disappearing when the page on top changes, and prints the screen when
-        /// its text changed.
+        /// Sends Appearing and Disappearing when the page under the popups changes (popups leave it
+        /// as it is), and prints the screen when its text changed.
         /// </summary>
         private static void Show()
         {
-            Page top = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
-            Page page = top is TabbedPage tabs ? tabs.CurrentPage : top;
+            Page under = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+            Page page = under is TabbedPage tabs ? tabs.CurrentPage : under;
             if (page != shownPage)
             {
                 shownPage?.SendDisappearing();
                 shownPage = page;
-                top.IsPlatformEnabled = page.IsPlatformEnabled = true;
+                under.IsPlatformEnabled = page.IsPlatformEnabled = true;
                 page.SendAppearing();
             }
+            Page top = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? under;
+            top.IsPlatformEnabled = true;
             targets.Clear();
             var screen = new StringBuilder();
             Walk(top, screen, string.Empty);
