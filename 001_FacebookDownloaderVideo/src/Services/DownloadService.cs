@@ -58,6 +58,7 @@ namespace FacebookDownloaderVideo.Services
 
                 if (!respone.IsSuccessStatusCode)
                 {
+                    respone.Dispose();
                     throw new Exception($"The request returned with HTTP status code {respone.StatusCode}");
                 }
 
@@ -206,7 +207,7 @@ namespace FacebookDownloaderVideo.Services
         /// </summary>
         private Stream OpenStream(string path)
         {
-            return new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None, bufferSize);
+            return new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None, bufferSize);
         }
     }
 }
