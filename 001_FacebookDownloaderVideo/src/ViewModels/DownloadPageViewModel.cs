@@ -160,7 +160,7 @@ namespace FacebookDownloaderVideo.ViewModels
                     dlg.PercentComplete = 100;
                     await Task.Delay(1500);
                 }
-                finally { }
+                finally { IsLoading = false; }
             }
 
             if (!DataService.GeneralInsert(download))

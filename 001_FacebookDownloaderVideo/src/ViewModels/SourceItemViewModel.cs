@@ -32,7 +32,14 @@ namespace FacebookDownloaderVideo.ViewModels
             await NavigationService.BackPopup(true);
 
             MessagingCenter.Send<SourceItemViewModel, int>(this, "ChangeTabbedIndex", 1);
-            MainViewModel.GetInstance().DownloadPageViewModel.DownloadVideoSource(Model);
+            try
+            {
+                await MainViewModel.GetInstance().DownloadPageViewModel.DownloadVideoSource(Model);
+            }
+            catch
+            {
+                await DialogService.ShowMessage("Error", "Could not download video");
+            }
         }
         #endregion Methods
     }
