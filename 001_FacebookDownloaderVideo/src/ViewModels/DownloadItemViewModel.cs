@@ -173,12 +173,11 @@ namespace FacebookDownloaderVideo.ViewModels
                 };
 
 
-                Model.FileName = newName + ".mp4";
-
-                string newPathName = Path.Combine(DownloadService.FolderPath, Model.FileName);
+                string newPathName = Path.Combine(DownloadService.FolderPath, newName + ".mp4");
                 FileInfo fi = new FileInfo(Model.Path);
                 fi.MoveTo(newPathName);
 
+                Model.FileName = newName + ".mp4";
                 Model.Path = newPathName;
 
                 if (DataService.GeneralUpdate(Model))
@@ -191,7 +190,7 @@ namespace FacebookDownloaderVideo.ViewModels
             }
             catch
             {
-
+                await DialogService.ShowMessage("Error", "Could not rename file");
             }
         }
 
@@ -213,8 +212,8 @@ namespace FacebookDownloaderVideo.ViewModels
                 MainViewModel.GetInstance().DownloadPageViewModel.LoadData();
             }
             catch
-            { 
-                
+            {
+                await DialogService.ShowMessage("Error", "Could not delete video");
             }
         }
 
