@@ -67,15 +67,18 @@ namespace Tests
         }
 
         [Fact]
-        public void CancellingARunningDownloadStoresNothing()
+        public void CancellingARunningDownloadStoresNothingAndEndsTheBusyIndicator()
         {
-            using var phone = FetchDetails("https://www.facebook.com/watch/?v=222");
-            phone.Tap("hd", then: "Allow access to Storage?");
-            phone.Send("Allow");
-            phone.WaitFor(" KB / 2.9 MB ");
+            Harness.Stored("older.mp4", true);
+            using var phone = PhoneTests.OpenDownloads();
+            phone.Tap("Link");
+            phone.Send("type 3 https://www.facebook.com/watch/?v=222");
+            phone.Tap("Download (image", then: "# VideoInfoPopup");
+            phone.Tap("hd", then: " KB / 2.9 MB ");
             phone.Send("cancel");
             Thread.Sleep(500);
-            Assert.Empty(phone.Records());
+            Assert.Equal("older.mp4", phone.Records().Single().FileName);
+            Assert.DoesNotContain("(busy)", phone.Screen());
         }
 
         [Fact]
@@ -98,6 +101,15 @@ namespace Tests
             Assert.Same(download, await new DownloadService().DownloadFileAsync(download, new Progress<ProgressDownload>(), CancellationToken.None));
             Assert.Null(download.Path);
             Assert.False(download.IsExist);
+        }
+
+        [Fact]
+        public async Task ADownloadOverALargerFileOfTheSameNameLeavesOnlyTheNewBytes()
+        {
+            File.WriteAllBytes(Path.Combine(Harness.Downloads, "same.mp4"), new byte[200000]);
+            var download = new Download { FileName = "same.mp4", Url = Harness.Server + "/files/111.sd.mp4" };
+            await new DownloadService().DownloadFileAsync(download, new Progress<ProgressDownload>(), CancellationToken.None);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Harness.Videos, "111.sd.mp4")), File.ReadAllBytes(download.Path));
         }
 
         private static Session FetchDetails(string link)

@@ -80,9 +80,10 @@ namespace Tests
         }
 
         [Fact]
-        public void RenameMovesTheFileAndUpdatesTheRecordButAnEmptyNameDoesNothing()
+        public void RenameMovesTheFileAndUpdatesTheRecordButAnEmptyOrTakenNameLeavesIt()
         {
             Download download = Harness.Stored("clip.mp4", true);
+            File.WriteAllText(Path.Combine(Harness.Downloads, "taken.mp4"), "taken");
             using var phone = OpenDownloads();
             phone.Tap("ic_more", after: "clip.mp4");
             phone.Tap("Rename", then: "** Rename file: clip (New file name");
@@ -91,7 +92,14 @@ namespace Tests
             Assert.Contains("clip.mp4", phone.Screen());
 
             phone.Tap("ic_more", after: "clip.mp4");
-            phone.Tap("Rename", then: "** Rename file: clip");
+            phone.Tap("Rename", then: "** Rename file: clip (");
+            phone.Send("taken");
+            phone.WaitFor("** Error: Could not rename file");
+            phone.Send("ok");
+            Assert.Equal("taken", File.ReadAllText(Path.Combine(Harness.Downloads, "taken.mp4")));
+
+            phone.Tap("ic_more", after: "clip.mp4");
+            phone.Tap("Rename", then: "** Rename file: clip (");
             phone.Send("holiday");
             phone.WaitFor("The file name has been changed");
             phone.Send("ok");
