@@ -72,8 +72,7 @@ namespace Tests
             Harness.Stored("older.mp4", true);
             using var phone = PhoneTests.OpenDownloads();
             phone.Tap("Link");
-            phone.Send("type 3 https://www.facebook.com/watch/?v=222");
-            phone.Tap("Download (image", then: "# VideoInfoPopup");
+            FetchDetails("https://www.facebook.com/watch/?v=222", phone);
             phone.Tap("hd", then: " KB / 2.9 MB ");
             phone.Send("cancel");
             Thread.Sleep(500);
@@ -112,9 +111,9 @@ namespace Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(Harness.Videos, "111.sd.mp4")), File.ReadAllBytes(download.Path));
         }
 
-        private static Session FetchDetails(string link)
+        private static Session FetchDetails(string link, Session phone = null)
         {
-            var phone = new Session();
+            phone ??= new Session();
             phone.Send("type 3 " + link);
             phone.Tap("Download (image", then: "# VideoInfoPopup");
             return phone;
