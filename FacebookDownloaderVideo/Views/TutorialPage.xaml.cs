@@ -1,12 +1,14 @@
-namespace FacebookDownloaderVideo.Views {
-    using Xamarin.Forms;
-    
-    
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class TutorialPage : global::Xamarin.Forms.ContentPage {
-        
-        public TutorialPage() {
-            this.InitializeComponent();
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FacebookDownloaderVideo.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TutorialPage : ContentPage
+    {
+        public TutorialPage()
+        {
+            InitializeComponent();
         }
     }
 }
