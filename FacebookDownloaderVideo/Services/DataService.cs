@@ -57,7 +57,7 @@ namespace FacebookDownloaderVideo.Services
                 using (connection = new SQLiteConnection(Directory))
                 {
                     CreateTables();
-                    var result = connection.Insert(item);
+                    connection.Insert(item);
                     return true;
 
                 }
@@ -98,7 +98,7 @@ namespace FacebookDownloaderVideo.Services
                 using (connection = new SQLiteConnection(Directory))
                 {
                     CreateTables();
-                    var result = connection.Update(item);
+                    connection.Update(item);
                     return true;
 
                 }
@@ -140,7 +140,7 @@ namespace FacebookDownloaderVideo.Services
                 using (connection = new SQLiteConnection(Directory))
                 {
                     CreateTables();
-                    var result = connection.Delete(item);
+                    connection.Delete(item);
                     return true;
 
                 }

@@ -25,8 +25,7 @@ namespace FacebookDownloaderVideo.Services
         }
         public static async Task<string> SelectActionMessage(string title, params string[] options)
         {
-            var result = await Application.Current.MainPage.DisplayActionSheet(title, null, null, options);
-            return result?.ToString();
+            return await Application.Current.MainPage.DisplayActionSheet(title, null, null, options);
         }
         public static async Task<string> ShowPromptMessage(string title, string message, string placeholder, Keyboard keyboard = null, string ok ="", string no = "")
         {
@@ -38,8 +37,7 @@ namespace FacebookDownloaderVideo.Services
             {
                 no = "No";
             }
-            string result = await Application.Current.MainPage.DisplayPromptAsync(title, message, ok, no, placeholder, -1, keyboard);
-            return result;
+            return await Application.Current.MainPage.DisplayPromptAsync(title, message, ok, no, placeholder, -1, keyboard);
         }
         #endregion Methods
     }

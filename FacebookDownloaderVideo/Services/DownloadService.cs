@@ -100,8 +100,8 @@ namespace FacebookDownloaderVideo.Services
                             {
                                 progress.Report(new ProgressDownload
                                 {
-                                    Progress = totalRead * 1d / (totalData * 1d),
-                                    DownloadedSize = GetFileSize(totalRead * 1d),
+                                    Progress = (double)totalRead / totalData,
+                                    DownloadedSize = GetFileSize(totalRead),
                                     TotalSize = totalSize
                                 });
                                 currentTime = DateTime.Now;

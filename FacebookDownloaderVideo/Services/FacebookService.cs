@@ -55,8 +55,7 @@ namespace FacebookDownloaderVideo.Services
                     }
 
                     var result = await respone.Content.ReadAsStringAsync();
-                    VideoInfo video = JsonConvert.DeserializeObject<VideoInfo>(result);
-                    return video;
+                    return JsonConvert.DeserializeObject<VideoInfo>(result);
                 }
             }
             catch (Exception ex)
