@@ -21,7 +21,7 @@ namespace FacebookDownloaderVideo.Controls
         private void SetPlaceholderContent()
         {
             var grid = new Grid();
-            var mopubLabel = new Label
+            var placeholderLabel = new Label
             {
                 Text = "AD",
                 FontSize = 48,
@@ -31,7 +31,7 @@ namespace FacebookDownloaderVideo.Controls
                 VerticalOptions = new LayoutOptions(LayoutAlignment.Center, true),
                 HorizontalOptions = new LayoutOptions(LayoutAlignment.Center, true)
             };
-            grid.Children.Add(mopubLabel);
+            grid.Children.Add(placeholderLabel);
             Content = grid;
         }
     }
